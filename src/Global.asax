@@ -1,0 +1,1 @@
+<%@ Application Inherits="obtavex.MvcApplication" Language="C#" %>
