@@ -8,10 +8,42 @@ dotnet build src -nologo -v q > $t/build.log || { cat $t/build.log; echo "0 pass
 trap 'kill $!; wait; rm -f $db; [ -f $t/keep ] && mv $t/keep $db' EXIT
 for i in $(seq 120); do curl -sf -o /dev/null $u/ && break; sleep 1; done
 c() { curl -s -b $t/$1 -c $t/$1 "${@:2}"; }
+r() { c "$@" -o /dev/null -w %{redirect_url}; }
 check() { if eval "$2"; then pass=$((pass+1)); else fail=$((fail+1)); echo "FAIL: $1"; fi; }
 
-sqlite3 $db "INSERT INTO properties (uid, timeadded, price, purpose, city, pimage) VALUES (1, '2026-01-01', 700, 'To Rent', 'Quetta', 'data:image/gif;base64,AAAA')"
+q() { sqlite3 $db "$1"; }
+q "INSERT INTO properties (uid, timeadded, price, purpose, city, pimage) VALUES (9, '2026-01-01', 700, 'To Rent', 'Quetta', 'data:,')"
 check "home lists every property" 'c a $u/ | grep -q "Quetta"'
+
+r a -d 'uname=ann&email=ann@x&pwd=pw&cell=1' $u/Home/addUser > /dev/null
+check "sign-up adds a user and says so" '[ "$(q "SELECT role FROM users")" = user ] && c a $u/ | grep -q "Sign-up succeeded"'
+check "wrong password logs nobody in" '[ "$(r w -d "email=ann@x&pwd=no" $u/Home/verifyUser)" = $u/ ] && ! c w $u/ | grep -q "Logged in"'
+check "user logs in on the home page" '[ "$(r a -d "email=ann@x&pwd=pw" $u/Home/verifyUser)" = $u/ ] && c a $u/ | grep -q "Logged in as ann"'
+
+printf 'GIF89a' > $t/i.gif
+add() { r a -F file=@$t/i.gif -F des=$1 -F city=$2 -F purpose="$3" -F type=$4 -F beds=$5 -F price=$6 "${@:7}"; }
+check "a property is listed with its image" '[ "$(add Nice Lahore "To Rent" House 3 5000 $u/Home/addProperty)" = $u/Home/landlords ] && [ "$(q "SELECT uid, pimage FROM properties WHERE city = \"Lahore\"")" = "1|data:image/gif;base64,R0lGODlh" ]'
+add Big Karachi "For Sale" Flat 2 90000 $u/Home/addProperty > /dev/null
+s() { c a "$u/Home/search?purpose=$1&city=$2&type=$3&beds=$4&minprice=$5&maxprice=$6" | grep -c "ViewProperty"; }
+check "search with type and beds" '[ $(s 2 lahore house 3) = 1 ] && [ $(s 2 lahore house 4) = 0 ]'
+check "search with beds, no type" '[ $(s 2 LAHORE "" 3) = 1 ] && [ $(s 2 lahore "" 2) = 0 ]'
+check "search with type, no beds" '[ $(s 1 karachi flat "") = 1 ] && [ $(s 1 karachi house "") = 0 ]'
+check "search on purpose and city alone" '[ $(s 1 karachi "" "") = 1 ] && [ $(s 2 karachi "" "") = 0 ]'
+check "search price bounds leave out both ends" '[ $(s 2 lahore "" "" 4999 5001) = 1 ] && [ $(s 2 lahore "" "" 5000 "") = 0 ] && [ $(s 2 lahore "" "" "" 5000) = 0 ]'
+check "to rent and for sale" 'c a $u/Home/rent | grep -q Lahore && ! c a $u/Home/rent | grep -q Karachi && c a $u/Home/Forsale | grep -q Karachi'
+id=$(q "SELECT Id FROM properties WHERE city = 'Karachi'")
+check "a property's page" 'c a $u/Home/ViewProperty/$id | grep -q "Big"'
+check "my properties" '[ $(c a $u/Home/myproperty | grep -c "updatep/") = 2 ]'
+check "edit form shows the current values" 'c a $u/Home/updatep/$id | grep -q "value=\"Karachi\""'
+r a -d "pid=$id&city=Multan&purpose=For+Sale&price=80000&des=Big" $u/Home/updateProperty > /dev/null
+check "edit saves the new values" '[ "$(q "SELECT city, price FROM properties WHERE Id = $id")" = "Multan|80000" ]'
+r a $u/Home/deletep?pid=$id > /dev/null
+check "delete removes the property" '[ -z "$(q "SELECT Id FROM properties WHERE Id = $id")" ]'
+check "mobile form lists for its uid" '[ "$(add Mob Sukkur "To Rent" Flat 1 100 -F uid=7 $u/Home/addPropertyMobile)" = $u/Home/Mobileform/7 ] && [ "$(q "SELECT uid FROM properties WHERE city = \"Sukkur\"")" = 7 ] && c a $u/Home/Mobileform/7 | grep -q "value=\"7\""'
+check "about and ceo texts" 'c a $u/Home/About | grep -q "About us." && c a $u/Home/Ceo | grep -q "from our CEO."'
+check "staff and jobs pages" 'c a $u/Home/staff | grep -q "staff" && c a $u/Home/Jobs | grep -q "Jobs"'
+r a $u/Home/Logout > /dev/null
+check "logout" '! c a $u/ | grep -q "Logged in"'
 
 echo "$pass passed, $fail failed"
 [ $fail = 0 ]
