@@ -80,12 +80,8 @@ namespace obtavex.Controllers
                 mm.Body = body;
                 mm.IsBodyHtml = true;
                 SmtpClient smtp = new SmtpClient();
-                smtp.Host = "smtp.gmail.com";
-                smtp.EnableSsl = true;
                 NetworkCredential NetworkCred = new NetworkCredential("contact@property-portal.example", "SMTP_PASSWORD_PLACEHOLDER");
-                smtp.UseDefaultCredentials = true;
                 smtp.Credentials = NetworkCred;
-                smtp.Port = 587;
                 smtp.Send(mm);
 
             }
