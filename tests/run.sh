@@ -42,8 +42,25 @@ check "delete removes the property" '[ -z "$(q "SELECT Id FROM properties WHERE 
 check "mobile form lists for its uid" '[ "$(add Mob Sukkur "To Rent" Flat 1 100 -F uid=7 $u/Home/addPropertyMobile)" = $u/Home/Mobileform/7 ] && [ "$(q "SELECT uid FROM properties WHERE city = \"Sukkur\"")" = 7 ] && c a $u/Home/Mobileform/7 | grep -q "value=\"7\""'
 check "about and ceo texts" 'c a $u/Home/About | grep -q "About us." && c a $u/Home/Ceo | grep -q "from our CEO."'
 check "staff and jobs pages" 'c a $u/Home/staff | grep -q "staff" && c a $u/Home/Jobs | grep -q "Jobs"'
+check "contact mail reaches the SMTP server" '[ "$(r a -d "fname=Zed&email=z@x&message=Hello+$t" $u/Home/contatemail)" = $u/Home/Contact ] && sleep 1 && grep "Zed, with emailz@x" run/smtp.log | grep -q "Hello $t"'
 r a $u/Home/Logout > /dev/null
 check "logout" '! c a $u/ | grep -q "Logged in"'
+
+r b -d 'uname=bob&email=bob@x&pwd=pw&cell=2' $u/Home/addUser > /dev/null
+r c -d 'uname=cat&email=cat@x&pwd=pw&cell=3' $u/Home/addUser > /dev/null
+q "UPDATE users SET role = 'admin' WHERE uname = 'bob'"
+check "admin logs in on /admin" '[ "$(r b -d "email=bob@x&pwd=pw" $u/Home/verifyUser)" = $u/admin ] && c b $u/admin | grep -q "from our CEO."'
+texts() { r b -d "ceo=Ceo+$1" $u/admin/updatePage > /dev/null; r b -d "about=About+$1" $u/admin/updatePageAbout > /dev/null
+  c b $u/admin | grep -q "Ceo $1" && c b $u/admin | grep -q "About $1" && c b $u/Home/Ceo | grep -q "Ceo $1" && c b $u/Home/About | grep -q "About $1"; }
+check "admin edits the CEO and About texts" 'texts one && [ $(q "SELECT count(*) FROM pages") = 2 ]'
+q "DELETE FROM pages"
+check "admin creates missing texts" 'texts two && [ $(q "SELECT count(*) FROM pages") = 2 ]'
+check "admin lists the users" 'c b $u/admin/users | grep -q ann && c b $u/admin/users | grep -q cat && ! c b $u/admin/users | grep -q bob@x'
+r b $u/admin/deleteuser/$(q "SELECT Id FROM users WHERE uname = 'cat'") > /dev/null
+check "admin deletes a user" '[ "$(q "SELECT uname FROM users WHERE role = \"user\"")" = ann ]'
+check "admin lists the properties" '[ $(c b $u/admin/properties | grep -o deleteprp/ | wc -l) = 3 ]'
+r b $u/admin/deleteprp/$(q "SELECT Id FROM properties WHERE city = 'Sukkur'") > /dev/null
+check "admin deletes a property" '[ "$(q "SELECT city FROM properties ORDER BY Id")" = "$(printf "Quetta\nLahore")" ]'
 
 echo "$pass passed, $fail failed"
 [ $fail = 0 ]
