@@ -182,6 +182,10 @@ namespace obtavex.Controllers
                 public ActionResult myproperty()
                 {
                     user u = (user)Session["user"];
+                    if (u == null)
+                    {
+                        return RedirectToAction("Index");
+                    }
                     var rent = db.properties.Where(m => m.uid == u.Id);
                     ViewBag.rent = rent;
                     return View();
@@ -191,9 +195,13 @@ namespace obtavex.Controllers
                 public ActionResult deletep(int pid)
                 {
 
+                    user u = (user)Session["user"];
                     property p = db.properties.Find(pid);
-                    db.properties.Remove(p);
-                    db.SaveChanges();
+                    if (u != null && p.uid == u.Id)
+                    {
+                        db.properties.Remove(p);
+                        db.SaveChanges();
+                    }
 
                     return RedirectToAction("myproperty");
                 }
@@ -211,10 +219,10 @@ namespace obtavex.Controllers
                 {
                     int id = Convert.ToInt32(pid);
                     property p = db.properties.Find(id);
-                    if (Session["user"] != null)
+                    user u = (user)Session["user"];
+                    if (u == null || p.uid != u.Id)
                     {
-                        user u = (user)Session["user"];
-                        p.uid = u.Id;
+                        return RedirectToAction("Index");
                     }
 
                     p.Bathrooms = bath;
@@ -243,7 +251,7 @@ namespace obtavex.Controllers
                 {
 
                     page p = db.pages.Where(m => m.pname.Equals("Ceo")).FirstOrDefault();
-                    ViewBag.msg = p.description;
+                    ViewBag.msg = p == null ? "" : p.description;
                     return View();
                 }
                 public ActionResult About()
@@ -253,7 +261,7 @@ namespace obtavex.Controllers
 
 
                     page p = db.pages.Where(m => m.pname.Equals("About")).FirstOrDefault();
-                    ViewBag.msg = p.description;
+                    ViewBag.msg = p == null ? "" : p.description;
 
                     return View();
                 }

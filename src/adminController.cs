@@ -10,6 +10,12 @@ namespace obtavex.Controllers
     public class adminController : Controller
     {
         private dbchohanEntities db = new dbchohanEntities();
+        protected override void OnActionExecuting(ActionExecutingContext filterContext)
+        {
+            user u = Session["user"] as user;
+            if (u == null || u.role != "admin")
+                filterContext.Result = RedirectToAction("Index", "Home");
+        }
         public ActionResult users()
         {
             ViewBag.user = db.users.Where(m => m.role == "user");

@@ -34,6 +34,7 @@ check "to rent and for sale" 'c a $u/Home/rent | grep -q Lahore && ! c a $u/Home
 id=$(q "SELECT Id FROM properties WHERE city = 'Karachi'")
 check "a property's page" 'c a $u/Home/ViewProperty/$id | grep -q "Big"'
 check "my properties" '[ $(c a $u/Home/myproperty | grep -c "updatep/") = 2 ]'
+check "my properties needs a log-in" '[ "$(r n $u/Home/myproperty)" = $u/ ]'
 check "edit form shows the current values" 'c a $u/Home/updatep/$id | grep -q "value=\"Karachi\""'
 r a -d "pid=$id&city=Multan&purpose=For+Sale&price=80000&des=Big" $u/Home/updateProperty > /dev/null
 check "edit saves the new values" '[ "$(q "SELECT city, price FROM properties WHERE Id = $id")" = "Multan|80000" ]'
@@ -49,11 +50,18 @@ check "logout" '! c a $u/ | grep -q "Logged in"'
 r b -d 'uname=bob&email=bob@x&pwd=pw&cell=2' $u/Home/addUser > /dev/null
 r c -d 'uname=cat&email=cat@x&pwd=pw&cell=3' $u/Home/addUser > /dev/null
 q "UPDATE users SET role = 'admin' WHERE uname = 'bob'"
+r c -d "email=cat@x&pwd=pw" $u/Home/verifyUser > /dev/null
+lid=$(q "SELECT Id FROM properties WHERE city = 'Lahore'")
+r c -d "pid=$lid&city=Gone&purpose=For+Sale&price=1" $u/Home/updateProperty > /dev/null; r c $u/Home/deletep?pid=$lid > /dev/null
+check "another member can't edit or delete one's property" '[ "$(q "SELECT uid, city FROM properties WHERE Id = $lid")" = "1|Lahore" ]'
+r c -d "ceo=Cat" $u/admin/updatePage > /dev/null; r n $u/admin/deleteuser/1 > /dev/null
+check "only the admin reaches the admin's pages" '[ "$(q "SELECT description FROM pages WHERE pname = \"Ceo\"")" = "A message from our CEO." ] && [ "$(q "SELECT uname FROM users WHERE Id = 1")" = ann ] && [ "$(r c $u/admin/users)" = $u/ ]'
 check "admin logs in on /admin" '[ "$(r b -d "email=bob@x&pwd=pw" $u/Home/verifyUser)" = $u/admin ] && c b $u/admin | grep -q "from our CEO."'
 texts() { r b -d "ceo=Ceo+$1" $u/admin/updatePage > /dev/null; r b -d "about=About+$1" $u/admin/updatePageAbout > /dev/null
   c b $u/admin | grep -q "Ceo $1" && c b $u/admin | grep -q "About $1" && c b $u/Home/Ceo | grep -q "Ceo $1" && c b $u/Home/About | grep -q "About $1"; }
 check "admin edits the CEO and About texts" 'texts one && [ $(q "SELECT count(*) FROM pages") = 2 ]'
 q "DELETE FROM pages"
+check "about and ceo before the admin writes them" 'c n -f $u/Home/About > /dev/null && c n -f $u/Home/Ceo > /dev/null'
 check "admin creates missing texts" 'texts two && [ $(q "SELECT count(*) FROM pages") = 2 ]'
 check "admin lists the users" 'c b $u/admin/users | grep -q ann && c b $u/admin/users | grep -q cat && ! c b $u/admin/users | grep -q bob@x'
 r b $u/admin/deleteuser/$(q "SELECT Id FROM users WHERE uname = 'cat'") > /dev/null
