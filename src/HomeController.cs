@@ -79,10 +79,12 @@ namespace obtavex.Controllers
                 string body = "This is  " + fname + ", with email" + email + "</br> " + message;
                 mm.Body = body;
                 mm.IsBodyHtml = true;
-                SmtpClient smtp = new SmtpClient();
-                NetworkCredential NetworkCred = new NetworkCredential("contact@property-portal.example", "SMTP_PASSWORD_PLACEHOLDER");
-                smtp.Credentials = NetworkCred;
-                smtp.Send(mm);
+                using (SmtpClient smtp = new SmtpClient())
+                {
+                    NetworkCredential NetworkCred = new NetworkCredential("contact@property-portal.example", "SMTP_PASSWORD_PLACEHOLDER");
+                    smtp.Credentials = NetworkCred;
+                    smtp.Send(mm);
+                }
 
             }
             return RedirectToAction("Contact");
@@ -97,7 +99,7 @@ namespace obtavex.Controllers
             byte[] data;
             using (MemoryStream memoryStream = new MemoryStream())
             {
-                file.InputStream.CopyTo(memoryStream);
+                if (file != null) { file.InputStream.CopyTo(memoryStream); }
                 data = memoryStream.ToArray();
             }
             string base64String = Convert.ToBase64String(data);
@@ -136,7 +138,7 @@ namespace obtavex.Controllers
                     byte[] data;
                     using (MemoryStream memoryStream = new MemoryStream())
                     {
-                        file.InputStream.CopyTo(memoryStream);
+                        if (file != null) { file.InputStream.CopyTo(memoryStream); }
                         data = memoryStream.ToArray();
                     }
                     string base64String = Convert.ToBase64String(data);
@@ -327,6 +329,15 @@ namespace obtavex.Controllers
 
 
 
+                }
+
+                protected override void Dispose(bool disposing)
+                {
+                    if (disposing)
+                    {
+                        db.Dispose();
+                    }
+                    base.Dispose(disposing);
                 }
             }
         }
