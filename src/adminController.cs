@@ -23,7 +23,7 @@ namespace obtavex.Controllers
         }
         public ActionResult properties()
         {
-            ViewBag.user = db.properties.Select(m => m);
+            ViewBag.properties = db.properties;
             return View();
         }
         public ActionResult deleteprp(int id)
@@ -36,8 +36,8 @@ namespace obtavex.Controllers
 
         public ActionResult deleteuser(int id)
         {
-            user p = db.users.Find(id);
-            db.users.Remove(p);
+            user u = db.users.Find(id);
+            db.users.Remove(u);
             db.SaveChanges();
             return RedirectToAction("users");
         }
