@@ -47,21 +47,17 @@ namespace obtavex.Controllers
 
 
             if (type != "" && beds != "") {
-                var rent = db.properties.Where(m => m.price > minp && m.price < maxp && m.Bedrooms.ToLower().Contains(beds.ToLower()) && m.type.ToLower().Equals(type.ToLower()) && m.purpose.ToLower().Equals(purpose.ToLower()) && m.city.ToLower().Equals(city.ToLower()));
-                ViewBag.rent = rent;
+                ViewBag.properties = db.properties.Where(m => m.price > minp && m.price < maxp && m.Bedrooms.ToLower().Contains(beds.ToLower()) && m.type.ToLower().Equals(type.ToLower()) && m.purpose.ToLower().Equals(purpose.ToLower()) && m.city.ToLower().Equals(city.ToLower()));
             }
             if (type == "" && beds != "") {
-                var rent = db.properties.Where(m =>  m.price > minp && m.price < maxp && m.Bedrooms.ToLower().Contains(beds.ToLower()) && m.purpose.ToLower().Equals(purpose.ToLower()) && m.city.ToLower().Equals(city.ToLower()));
-                ViewBag.rent = rent;
+                ViewBag.properties = db.properties.Where(m =>  m.price > minp && m.price < maxp && m.Bedrooms.ToLower().Contains(beds.ToLower()) && m.purpose.ToLower().Equals(purpose.ToLower()) && m.city.ToLower().Equals(city.ToLower()));
             }
             if (type != "" && beds == "") {
-                var rent = db.properties.Where(m =>  m.price > minp && m.price < maxp && m.type.ToLower().Equals(type.ToLower()) && m.purpose.ToLower().Equals(purpose.ToLower()) && m.city.ToLower().Equals(city.ToLower()));
-                ViewBag.rent = rent;
+                ViewBag.properties = db.properties.Where(m =>  m.price > minp && m.price < maxp && m.type.ToLower().Equals(type.ToLower()) && m.purpose.ToLower().Equals(purpose.ToLower()) && m.city.ToLower().Equals(city.ToLower()));
             }
             if (type == "" && beds == "")
             {
-                var rent = db.properties.Where(m => m.price > minp && m.price < maxp && m.purpose.ToLower().Equals(purpose.ToLower()) && m.city.ToLower().Equals(city.ToLower()));
-                ViewBag.rent = rent;
+                ViewBag.properties = db.properties.Where(m => m.price > minp && m.price < maxp && m.purpose.ToLower().Equals(purpose.ToLower()) && m.city.ToLower().Equals(city.ToLower()));
             }
 
 
@@ -166,8 +162,7 @@ namespace obtavex.Controllers
 
                 public ActionResult rent()
                 {
-                var rent = db.properties.Where(m => m.purpose == "To Rent");
-                    ViewBag.rent = rent;
+                    ViewBag.properties = db.properties.Where(m => m.purpose == "To Rent");
                     return View();
                 }
 
@@ -175,8 +170,7 @@ namespace obtavex.Controllers
 
                 public ActionResult Forsale()
                 {
-                var rent = db.properties.Where(m => m.purpose == "For Sale");
-                    ViewBag.rent = rent;
+                    ViewBag.properties = db.properties.Where(m => m.purpose == "For Sale");
                     return View();
                 }
 
@@ -188,8 +182,7 @@ namespace obtavex.Controllers
                     {
                         return RedirectToAction("Index");
                     }
-                    var rent = db.properties.Where(m => m.uid == u.Id);
-                    ViewBag.rent = rent;
+                    ViewBag.properties = db.properties.Where(m => m.uid == u.Id);
                     return View();
                 }
 
